@@ -42,9 +42,8 @@ public class AudioController : MonoBehaviour
 
     public void PlayRand()
     {
-        // The upper bound of the int Range is exclusive, so only 1 to 6 are drawn and case 7 is
-        // never reached.
-        int rand = UnityEngine.Random.Range(1, 7);
+        // The upper bound of the int Range is exclusive: 8 draws 1 to 7.
+        int rand = UnityEngine.Random.Range(1, 8);
         string s = "1";
         switch(rand)
         {

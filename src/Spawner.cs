@@ -332,10 +332,9 @@ public class Spawner : MonoBehaviour
             // after 50 matches, offer a blaster or a joker at random
             if(this.lastClaimedCnt == 50)
             {
+                popup = FindObjectOfType(typeof(PopupManager)) as PopupManager;
                 if(Random.Range(0,2) == 0)
                 {
-                    // Uses the popup cached by an earlier helper press; if none has been pressed
-                    // yet, popup is still unset here.
                     popup.showPopup("claim", "blaster");
                 }else
                 {

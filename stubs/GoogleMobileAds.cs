@@ -1,0 +1,119 @@
+// Stand-in for the Google Mobile Ads service: every ad loads at once; showing a loaded
+// interstitial or rewarded video opens it, (for the video) starts it and rewards the player,
+// then closes it. Handlers of scene objects that have since been destroyed are not called.
+using System;
+using System.Linq;
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds
+{
+    /// <summary>What the banner, the interstitial and the rewarded video have in common.</summary>
+    public class Ad
+    {
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        protected bool loaded;
+
+        protected void Raise<T>(EventHandler<T> handlers, T args)
+        {
+            foreach (EventHandler<T> handler in handlers?.GetInvocationList().Cast<EventHandler<T>>() ?? Enumerable.Empty<EventHandler<T>>())
+            {
+                if (!(handler.Target is UnityEngine.Object owner && owner.destroyed))
+                    handler(this, args);
+            }
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = true;
+            Raise(OnAdLoaded, EventArgs.Empty);
+        }
+
+        /// <summary>Shows the ad if it has loaded; between opening and closing come the extra events.</summary>
+        protected void Show(Action whileOpen)
+        {
+            if (!loaded)
+                return;
+            loaded = false;
+            Raise(OnAdOpening, EventArgs.Empty);
+            whileOpen();
+            Raise(OnAdClosed, EventArgs.Empty);
+        }
+    }
+}
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) => UnityEngine.Debug.Log("Mobile Ads: started for " + appId);
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public Builder AddTestDevice(string deviceId) => this;
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize { Width = 320, Height = 50 };
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+    }
+
+    public enum AdPosition
+    {
+        Top,
+        Bottom,
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class BannerView : Ad
+    {
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+        }
+
+        public void Show() => UnityEngine.Debug.Log("Mobile Ads: banner shown");
+    }
+
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void Show() => Show(() => { });
+
+        public void Destroy() => loaded = false;
+    }
+
+    public class RewardBasedVideoAd : Ad
+    {
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        public void LoadAd(AdRequest request, string adUnitId) => LoadAd(request);
+
+        public void Show() => Show(() =>
+        {
+            Raise(OnAdStarted, EventArgs.Empty);
+            Raise(OnAdRewarded, new Reward { Type = "reward", Amount = 1 });
+        });
+    }
+}
