@@ -61,9 +61,16 @@ public class GameTests
             Application.RunFrame();
     }
 
-    bool Printed(string text) => output.ToString().Contains(text);
+    /// <summary>What has been printed; the sign-in's threads print too, under the console's lock.</summary>
+    string Output()
+    {
+        lock (Console.Out)
+            return output.ToString();
+    }
 
-    int Count(string text) => output.ToString().Split('\n').Count(line => line.Contains(text));
+    bool Printed(string text) => Output().Contains(text);
+
+    int Count(string text) => Output().Split('\n').Count(line => line.Contains(text));
 
     static void Tap(string button) => Assert.StartsWith("tapped", Scenes.Click(button));
 
@@ -383,7 +390,7 @@ public class GameTests
         Assert.Contains("7", Sounds().Skip(11));
     }
 
-    string[] Sounds() => output.ToString().Split('\n').Where(line => line.StartsWith("Sound: ")).Select(line => line.Substring(7).Trim()).ToArray();
+    string[] Sounds() => Output().Split('\n').Where(line => line.StartsWith("Sound: ")).Select(line => line.Substring(7).Trim()).ToArray();
 
     [Fact]
     public void SplashFadesAndLoadsTheGame()
