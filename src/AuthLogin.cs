@@ -7,6 +7,7 @@ using Firebase;
 using Firebase.Analytics;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine.SocialPlatforms.GameCenter;
 using Firebase.Unity.Editor;
 
@@ -55,9 +56,8 @@ public class AuthLogin : MonoBehaviour {
     private void getAuth()
     {
 
-        // The continuation may run off the main thread, so the Unity APIs called from it may not
-        // be safe to use there.
-        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
+        // The continuation runs on the main thread, where the Unity APIs called from it are safe.
+        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
         {
             var dependencyStatus = task.Result;
             if (dependencyStatus == Firebase.DependencyStatus.Available)
@@ -101,7 +101,7 @@ public class AuthLogin : MonoBehaviour {
 
     private void saveUser()
     {
-        auth.SignInAnonymouslyAsync().ContinueWith(task => {
+        auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task => {
             if (task.IsCanceled)
             {
                 Functions.DebugLog("Firebase", "SignInAnonymouslyAsync was canceled.");

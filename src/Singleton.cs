@@ -31,7 +31,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
     public virtual void Awake()
     {
-        if(m_instance == null)
+        // Instance may already have found this object in the scene before its Awake.
+        if(m_instance == null || m_instance == this)
         {
             m_instance = this as T;
             if (dontDestroy)

@@ -67,8 +67,8 @@ public class Splash : MonoBehaviour
         float scaleFactor = c1.GetComponentInParent<Canvas>().scaleFactor;
 
 
-        // These Android calls work only on an Android player and will fail in the editor or on
-        // iOS.
+        // These Android calls work only on an Android player, so they are built for it alone.
+#if UNITY_ANDROID && !UNITY_EDITOR
         AndroidJavaClass buildClass = new AndroidJavaClass("android.os.Build");
         AndroidJavaClass buildVersionClass = new AndroidJavaClass("android.os.Build$VERSION");
         AndroidJavaObject localeClass = new AndroidJavaClass("java.util.Locale").CallStatic<AndroidJavaObject>("getDefault");
@@ -84,6 +84,7 @@ public class Splash : MonoBehaviour
         VersionCode = Convert.ToString(packageInfo.Get<int>("versionCode"));
         VersionName = packageInfo.Get<string>("versionName");
         Title = pm.Call<string>("getApplicationLabel", appInfo);
+#endif
 
         version = VersionName;
         ver_txt = "Ver. " + version + " © 2019 Dradato Games, All rights reserved.";

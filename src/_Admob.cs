@@ -70,6 +70,22 @@ public class _Admob : MonoBehaviour
     }
 
     /// <summary>
+    /// The rewarded video is shared by every scene load, so its handlers go with this object, as
+    /// does the banner.
+    /// </summary>
+    void OnDestroy()
+    {
+        this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+        this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+        this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+        this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+        this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+        this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+        this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
+        this.bannerView.Destroy();
+    }
+
+    /// <summary>
     /// Scales the banner height tiers by density buckets of 160 dpi. For example, at 480 dpi the
     /// factor is 3: a 1920 px screen is above 720*3 = 2160? No, 1920 is at most 2160, so the result
     /// is 50*3 = 150. At a dpi below 80 the factor rounds to 0, so every screen lands in the first

@@ -1,6 +1,7 @@
 // Stand-in for the Firebase services (Firebase, .Auth, .Database, .Analytics, .Unity.Editor):
 // dependencies are always available, anonymous sign-in makes a user with a fresh id, database
-// writes are kept in memory and printed, analytics events are printed.
+// writes are kept in memory and printed, analytics events are printed; ContinueWithOnMainThread
+// hands the continuation to the engine's next frame.
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
@@ -20,6 +21,17 @@ namespace Firebase
         internal string databaseUrl;
 
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync() => Task.FromResult(DependencyStatus.Available);
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(done => Application.mainThreadWork.Enqueue(() => continuation(done)), TaskContinuationOptions.ExecuteSynchronously);
+        }
     }
 }
 

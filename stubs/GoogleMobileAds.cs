@@ -1,8 +1,7 @@
 // Stand-in for the Google Mobile Ads service: every ad loads at once; showing a loaded
 // interstitial or rewarded video opens it, (for the video) starts it and rewards the player,
-// then closes it. Handlers of scene objects that have since been destroyed are not called.
+// then closes it.
 using System;
-using System.Linq;
 using GoogleMobileAds.Api;
 
 namespace GoogleMobileAds
@@ -14,14 +13,7 @@ namespace GoogleMobileAds
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         protected bool loaded;
 
-        protected void Raise<T>(EventHandler<T> handlers, T args)
-        {
-            foreach (EventHandler<T> handler in handlers?.GetInvocationList().Cast<EventHandler<T>>() ?? Enumerable.Empty<EventHandler<T>>())
-            {
-                if (!(handler.Target is UnityEngine.Object owner && owner.destroyed))
-                    handler(this, args);
-            }
-        }
+        protected void Raise<T>(EventHandler<T> handlers, T args) => handlers?.Invoke(this, args);
 
         public void LoadAd(AdRequest request)
         {
@@ -39,6 +31,8 @@ namespace GoogleMobileAds
             whileOpen();
             Raise(OnAdClosed, EventArgs.Empty);
         }
+
+        public void Destroy() => loaded = false;
     }
 }
 
@@ -98,8 +92,6 @@ namespace GoogleMobileAds.Api
         }
 
         public void Show() => Show(() => { });
-
-        public void Destroy() => loaded = false;
     }
 
     public class RewardBasedVideoAd : Ad

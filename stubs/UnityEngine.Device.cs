@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using System.Threading.Tasks;
 using StbImageWriteSharp;
 using UnityEngine.Events;
 using UnityEngine.SocialPlatforms;
@@ -86,39 +87,38 @@ namespace UnityEngine
         public static float dpi => 480;
     }
 
-    /// <summary>Saved preferences, kept in memory; safe to use from other threads.</summary>
+    /// <summary>Saved preferences, kept in memory; as in Unity, only the main thread may use them.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static readonly Dictionary<string, object> store = new Dictionary<string, object>();
+
+        /// <summary>The frames never run inside a task: code that does is off the main thread.</summary>
+        static Dictionary<string, object> prefs => Task.CurrentId == null ? store
+            : throw new InvalidOperationException("PlayerPrefs can only be called from the main thread.");
 
         public static int GetInt(string key, int defaultValue)
         {
-            lock (prefs)
-                return prefs.TryGetValue(key, out object value) ? (int)value : defaultValue;
+            return prefs.TryGetValue(key, out object value) ? (int)value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
-            lock (prefs)
-                prefs[key] = value;
+            prefs[key] = value;
         }
 
         public static string GetString(string key)
         {
-            lock (prefs)
-                return prefs.TryGetValue(key, out object value) ? (string)value : "";
+            return prefs.TryGetValue(key, out object value) ? (string)value : "";
         }
 
         public static void SetString(string key, string value)
         {
-            lock (prefs)
-                prefs[key] = value;
+            prefs[key] = value;
         }
 
         public static void DeleteAll()
         {
-            lock (prefs)
-                prefs.Clear();
+            prefs.Clear();
         }
     }
 

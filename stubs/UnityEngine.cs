@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine, .Events, .SceneManagement): a plain host that lets
 // the game's scripts run as Unity runs them. Objects, components, their life cycle (Awake, Start,
-// Update, coroutines) and scene loading work as in Unity; the host runs each frame through
+// Update, OnDestroy, coroutines) and scene loading work as in Unity; the host runs each frame through
 // Application.RunFrame and registers its scenes in SceneManager.buildSettings.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -150,6 +151,7 @@ namespace UnityEngine
             destroyed = true;
             all.Remove(this);
             components.ForEach(c => c.destroyed = true);
+            components.OfType<MonoBehaviour>().ToList().ForEach(b => b.Destroyed());
             transform.children.ToList().ForEach(c => c.gameObject.Remove());
         }
     }
@@ -207,6 +209,12 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
 
         public void StartCoroutine(IEnumerator routine) => new Routine(this, routine).Step();
+
+        internal void Destroyed()
+        {
+            if (awoken)
+                Send("OnDestroy");
+        }
 
         internal override Component Clone()
         {
@@ -324,10 +332,15 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 
+        /// <summary>Work that other threads hand to the main thread, run when the next frame begins.</summary>
+        internal static readonly ConcurrentQueue<Action> mainThreadWork = new ConcurrentQueue<Action>();
+
         /// <summary>The host's call: loads a scene asked for, then runs one frame.</summary>
         public static void RunFrame()
         {
             SceneManagement.SceneManager.LoadPending();
+            while (mainThreadWork.TryDequeue(out Action work))
+                work();
             Time.frameCount++;
             MonoBehaviour.Frame();
             Time.time += Time.deltaTime;

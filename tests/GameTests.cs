@@ -2,10 +2,8 @@
 // error paths the jobs rest on. The engine's state is shared, so the tests run one at a time,
 // each from cleared prefs and a fresh scene load.
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Firebase.Auth;
 using GooglePlayGames;
 using UnityEngine;
@@ -42,17 +40,10 @@ public class GameTests
         int signIns = Count("user_check");
         SceneManager.LoadScene(scene);
         Application.RunFrame();
-        // the sign-in runs on other threads; it ends with this event
-        if (scene == 1)
-            WaitFor(() => Count("user_check") > signIns);
-    }
-
-    static void WaitFor(Func<bool> condition)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!condition() && clock.ElapsedMilliseconds < 10000)
-            Thread.Sleep(5);
-        Assert.True(condition());
+        // the sign-in goes on in the next frames; it ends with this event
+        for (int frame = 0; scene == 1 && frame < 5 && Count("user_check") == signIns; frame++)
+            Application.RunFrame();
+        Assert.True(scene != 1 || Count("user_check") > signIns);
     }
 
     static void Seconds(float seconds)
@@ -61,12 +52,7 @@ public class GameTests
             Application.RunFrame();
     }
 
-    /// <summary>What has been printed; the sign-in's threads print too, under the console's lock.</summary>
-    string Output()
-    {
-        lock (Console.Out)
-            return output.ToString();
-    }
+    string Output() => output.ToString();
 
     bool Printed(string text) => Output().Contains(text);
 
@@ -351,6 +337,8 @@ public class GameTests
     public void EachRewardGrantsItsHelper()
     {
         Load(1);
+        // the scene loaded again: the video's handlers of the first load are gone with it
+        Load(1, fresh: false);
         _Admob admob = Find<_Admob>();
         foreach ((string reward, string pref, int added) in new[] { ("blaster", "pref_helper_blaster", 1), ("joker", "pref_helper_joker", 1), ("blasterx3", "pref_helper_blaster", 3), ("jokerx3", "pref_helper_joker", 3) })
         {
@@ -439,6 +427,10 @@ public class GameTests
     {
     }
 
+    class Early : Singleton<Early>
+    {
+    }
+
     [Fact]
     public void SingletonKeepsTheFirstInstance()
     {
@@ -447,5 +439,15 @@ public class GameTests
         new GameObject("second").AddComponent<Solo>();
         Assert.Null(GameObject.Find("second"));
         Assert.Same(first, Solo.Instance);
+        // read before its Awake, the placed instance is found in the scene and then kept
+        Early early = null;
+        SceneManager.buildSettings.Add(() =>
+        {
+            new GameObject("early").AddComponent<Early>();
+            early = Early.Instance;
+        });
+        Load(2);
+        Assert.NotNull(GameObject.Find("early"));
+        Assert.Same(early, Early.Instance);
     }
 }
