@@ -40,10 +40,13 @@ public class GameTests
         int signIns = Count("user_check");
         SceneManager.LoadScene(scene);
         Application.RunFrame();
-        // the sign-in goes on in the next frames; it ends with this event
-        for (int frame = 0; scene == 1 && frame < 5 && Count("user_check") == signIns; frame++)
-            Application.RunFrame();
-        Assert.True(scene != 1 || Count("user_check") > signIns);
+        if (scene == 1)
+        {
+            // the sign-in goes on in the next frames; it ends with this event
+            for (int frame = 0; frame < 5 && Count("user_check") == signIns; frame++)
+                Application.RunFrame();
+            Assert.True(Count("user_check") > signIns);
+        }
     }
 
     static void Seconds(float seconds)
