@@ -383,7 +383,6 @@ public class Spawner : MonoBehaviour
         Pin.transform.position = new Vector3(-100, Pin.transform.position.y, 0);
 
         ParticleSystem p = Pin.GetComponentInChildren<ParticleSystem>();
-        ParticleSystem.MainModule main = p.main;
         p.Stop();
 
         // Pin names are numbered from 0 per game, and InitGame resets the count.

@@ -163,9 +163,6 @@ public class _Admob : MonoBehaviour
         this.bannerView.LoadAd(this.CreateAdRequest());
         // Show is called straight after LoadAd, without waiting for OnAdLoaded.
         this.bannerView.Show();
-
-        float width = AdSize.Banner.Width;
-        float height = AdSize.Banner.Height;
     }
 
     public void HandleOnAdLoaded(object sender, EventArgs args)

@@ -54,9 +54,7 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize { Width = 320, Height = 50 };
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public enum AdPosition

@@ -231,13 +231,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public MainModule main => new MainModule();
-
         public void Stop()
-        {
-        }
-
-        public struct MainModule
         {
         }
     }
@@ -258,7 +252,6 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public float scaleFactor = 1;
     }
 
     public static class Social

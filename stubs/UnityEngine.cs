@@ -126,12 +126,6 @@ namespace UnityEngine
             return components.OfType<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            T own = GetComponent<T>();
-            return own != null || transform.parent == null ? own : transform.parent.gameObject.GetComponentInParent<T>();
-        }
-
         internal GameObject Copy(Transform parent)
         {
             GameObject copy = new GameObject(name) { activeSelf = activeSelf };
@@ -165,7 +159,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
         internal virtual Component Clone() => (Component)MemberwiseClone();
     }
