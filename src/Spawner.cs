@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class Spawner : MonoBehaviour
 {
     // Game Objects
-    GameObject Pin_T;
+    GameObject waitingPin;
 
     int pin_cnt;
 
@@ -192,7 +192,7 @@ public class Spawner : MonoBehaviour
             {
                 // Moves the waiting pin from its hidden x of -100 back to the centre line before
                 // launch.
-                Pin_T.transform.position = new Vector3(0,Pin_T.transform.position.y,0);
+                waitingPin.transform.position = new Vector3(0,waitingPin.transform.position.y,0);
                 rb.simulated = true;
                 // Blocks further shots until other code sets fireActive again.
                 fireActive = false;
@@ -233,13 +233,13 @@ public class Spawner : MonoBehaviour
         moveSlot_arr[0].GetComponent<SpriteRenderer>().sprite = orb_sprite;
 
         // The waiting pin already holds the old head value, so it is restyled too to match.
-        Text Pin_txt = Pin_T.GetComponentInChildren<Canvas>().transform.GetComponentInChildren<Text>();
+        Text Pin_txt = waitingPin.GetComponentInChildren<Canvas>().transform.GetComponentInChildren<Text>();
         Pin_txt.text = "" + slot_arr[0];
 
         Pin_txt.color = new Color(Pin_txt.color.r, Pin_txt.color.g, Pin_txt.color.b, 0);
 
-        Pin_T.GetComponent<Renderer>().material.color = colors.white;
-        Pin_T.GetComponent<SpriteRenderer>().sprite = orb_sprite;
+        waitingPin.GetComponent<Renderer>().material.color = colors.white;
+        waitingPin.GetComponent<SpriteRenderer>().sprite = orb_sprite;
 
 
     }
@@ -257,13 +257,13 @@ public class Spawner : MonoBehaviour
         moveSlot_arr[0].GetComponent<Renderer>().material.color = colors.white;
         moveSlot_arr[0].GetComponent<SpriteRenderer>().sprite = joker_sprite;
 
-        Text Pin_txt = Pin_T.GetComponentInChildren<Canvas>().transform.GetComponentInChildren<Text>();
+        Text Pin_txt = waitingPin.GetComponentInChildren<Canvas>().transform.GetComponentInChildren<Text>();
         Pin_txt.text = "" + slot_arr[0];
 
         Pin_txt.color = new Color(Pin_txt.color.r, Pin_txt.color.g, Pin_txt.color.b, 0);
 
-        Pin_T.GetComponent<Renderer>().material.color = colors.white;
-        Pin_T.GetComponent<SpriteRenderer>().sprite = joker_sprite;
+        waitingPin.GetComponent<Renderer>().material.color = colors.white;
+        waitingPin.GetComponent<SpriteRenderer>().sprite = joker_sprite;
 
     }
 
@@ -366,38 +366,38 @@ public class Spawner : MonoBehaviour
 
     void SpawnPin()
     {
-        GameObject Pin = Instantiate(pinPrefab, transform.position, transform.rotation);
-        Pin_T = Pin;
+        GameObject pin = Instantiate(pinPrefab, transform.position, transform.rotation);
+        waitingPin = pin;
 
-        rb = Pin.GetComponent<Rigidbody2D>();
+        rb = pin.GetComponent<Rigidbody2D>();
         // The pin stays frozen in physics until Fire enables simulation.
         rb.simulated = false;
 
-        Text txt = Pin.GetComponentInChildren<Canvas>().transform.GetComponentInChildren<Text>();
-        int tmp = slot_arr[0];
+        Text txt = pin.GetComponentInChildren<Canvas>().transform.GetComponentInChildren<Text>();
+        int point = slot_arr[0];
 
-        txt.text = "" + tmp;
-        Pin.GetComponent<Renderer>().material.color = colors.getColor(tmp);
+        txt.text = "" + point;
+        pin.GetComponent<Renderer>().material.color = colors.getColor(point);
 
         // Parked off-screen at x -100 until fired.
-        Pin.transform.position = new Vector3(-100, Pin.transform.position.y, 0);
+        pin.transform.position = new Vector3(-100, pin.transform.position.y, 0);
 
-        ParticleSystem p = Pin.GetComponentInChildren<ParticleSystem>();
+        ParticleSystem p = pin.GetComponentInChildren<ParticleSystem>();
         p.Stop();
 
         // Pin names are numbered from 0 per game, and InitGame resets the count.
-        Pin.name = "Pin_" + pin_cnt;
+        pin.name = "Pin_" + pin_cnt;
         pin_cnt += 1;
 
-        foreach (Text child_text in Pin.GetComponentsInChildren<Text>())
+        foreach (Text child_text in pin.GetComponentsInChildren<Text>())
         {
             if (child_text.name == "txt_point")
             {
-                child_text.text = "" + tmp;
+                child_text.text = "" + point;
             }
         }
 
-        foreach (SpriteRenderer child_sr in Pin.GetComponentsInChildren<SpriteRenderer>())
+        foreach (SpriteRenderer child_sr in pin.GetComponentsInChildren<SpriteRenderer>())
         {
             if (child_sr.name == "Spear")
             {
