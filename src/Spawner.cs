@@ -415,7 +415,6 @@ public class Spawner : MonoBehaviour
 
         popup = FindObjectOfType(typeof(PopupManager)) as PopupManager;
         
-        // Blaster and protector need at least one pin; joker needs two.
         if (remainPins <= 0)
         {
             popup.btn_blaster_use.interactable = false;

@@ -87,9 +87,8 @@ public class _Admob : MonoBehaviour
 
     /// <summary>
     /// Scales the banner height tiers by density buckets of 160 dpi. For example, at 480 dpi the
-    /// factor is 3: a 1920 px screen is above 720*3 = 2160? No, 1920 is at most 2160, so the result
-    /// is 50*3 = 150. At a dpi below 80 the factor rounds to 0, so every screen lands in the first
-    /// tier and the result is 0.
+    /// factor is 3, so a 1920 px screen, at most 720*3 = 2160, gets 50*3 = 150. At a dpi below 80
+    /// the factor rounds to 0, so every screen lands in the first tier and the result is 0.
     /// </summary>
     private int CalculateBannerHeight()
     {

@@ -1,5 +1,5 @@
-// One test for each job of the game, through the scenes that example/ builds, then the rules and
-// error paths the jobs rest on. The engine's state is shared, so the tests run one at a time,
+// One test for each thing the game does, through the scenes that example/ builds, then the rules
+// and error paths these rest on. The engine's state is shared, so the tests run one at a time,
 // each from cleared prefs and a fresh scene load.
 using System;
 using System.IO;
