@@ -13,12 +13,10 @@ namespace GoogleMobileAds
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         protected bool loaded;
 
-        protected void Raise<T>(EventHandler<T> handlers, T args) => handlers?.Invoke(this, args);
-
         public void LoadAd(AdRequest request)
         {
             loaded = true;
-            Raise(OnAdLoaded, EventArgs.Empty);
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Shows the ad if it has loaded; between opening and closing come the extra events.</summary>
@@ -27,9 +25,9 @@ namespace GoogleMobileAds
             if (!loaded)
                 return;
             loaded = false;
-            Raise(OnAdOpening, EventArgs.Empty);
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
             whileOpen();
-            Raise(OnAdClosed, EventArgs.Empty);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
         public void Destroy() => loaded = false;
@@ -102,8 +100,8 @@ namespace GoogleMobileAds.Api
 
         public void Show() => Show(() =>
         {
-            Raise(OnAdStarted, EventArgs.Empty);
-            Raise(OnAdRewarded, new Reward { Type = "reward", Amount = 1 });
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
         });
     }
 }
