@@ -64,7 +64,6 @@ public class Splash : MonoBehaviour
         // 0 matches width only.
         c1.GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
 
-
         // These Android calls work only on an Android player, so they are built for it alone.
 #if UNITY_ANDROID && !UNITY_EDITOR
         AndroidJavaClass buildClass = new AndroidJavaClass("android.os.Build");
